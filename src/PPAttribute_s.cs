@@ -22,13 +22,23 @@ public class PPAttribute_s : MonoBehaviour {
         // matching here again.
         if (other.name.Contains("paopao_xia") || other.name.Contains("SuiJiPP"))
         {
+            ToBoardPP(other, m_imgBG);
+
+            // The new bubble is placed relative to this bubble's index and position.
+            m_imgBG.GetComponent<PPManage>().AddPPFromV(m_idx, transform.localPosition, other.gameObject);
+        }
+    }
+
+    // Turns a flying bubble into a board piece.
+    public static void ToBoardPP(Collider2D other, Image imgBG)
+    {
             other.name = "paopao_s";
             // Without the Rigidbody2D physics no longer moves it, and as a trigger it can catch
             // the next bubbles itself.
             Destroy(other.GetComponent<Rigidbody2D>());
 
             other.GetComponent<Collider2D>().isTrigger = true;
-            other.gameObject.AddComponent<PPAttribute_s>().m_imgBG = GetComponent<PPAttribute_s>().m_imgBG;
+            other.gameObject.AddComponent<PPAttribute_s>().m_imgBG = imgBG;
 
             CanvasGroup cg =  other.gameObject.AddComponent<CanvasGroup>();
             cg.interactable = true;
@@ -38,10 +48,6 @@ public class PPAttribute_s : MonoBehaviour {
             other.GetComponent<PPAttribute_s>().m_gmTrail = other.GetComponent<PPAttribute>().m_gmTrail2;
             Destroy(other.GetComponent<PPAttribute>().m_gmTrail);
             Destroy(other.GetComponent<PPAttribute>());
-
-            // The new bubble is placed relative to this bubble's index and position.
-            m_imgBG.GetComponent<PPManage>().AddPPFromV(m_idx, transform.localPosition, other.gameObject);
-        }
     }
 }
 

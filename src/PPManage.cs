@@ -125,14 +125,14 @@ public class PPManage : MonoBehaviour {
 			m_gmWin.SetActive (true);
 			return;
 		}
-		// Escape toggles pause; while paused this frame returns before the timer moves, but the
-		// next unpaused Escape resumes it.
+		// Escape toggles pause; while paused the countdown stands still, until a second Escape or
+		// BtnClosePause resumes it.
 		if (Input.GetKeyDown (KeyCode.Escape)) {
 			m_pause = !m_pause;
 			m_gmPause.SetActive (m_pause);
-			if (m_pause) {
-				return;
-			}
+		}
+		if (m_pause) {
+			return;
 		}
 		// The slider is the countdown; it stops at zero and does not by itself lose the level.
 		if (m_sliderJinDu.value <= 0f) {
