@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class PPTop : MonoBehaviour {
 	public Image m_imgBG;
 
-	//飞行的泡泡碰到顶边
+	// A flying bubble reaching the top edge snaps into the top row, like any other.
 	void OnTriggerEnter2D(Collider2D other)
 	{
 		if (other.name.Contains("paopao_xia") || other.name.Contains("SuiJiPP"))

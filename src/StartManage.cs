@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public class StartManage : MonoBehaviour {
-	//开始按钮
+	// Start button: opens the level select.
 	public void BtnStart(){
 		SceneManager.LoadScene ("1");
 	}

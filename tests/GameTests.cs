@@ -274,17 +274,16 @@ public class GameTests {
 		Assert.True (pp.m_gmLose.activeSelf);
 	}
 
-	// Level 4 leaves cell 3 of the top row empty, between two pp1.
+	// Level 4 leaves two cells of the top row empty: at x -120 between two pp1, at 120 between two pp2.
 	[Fact]
 	public void TopEdgeSnapsTheBubbleIntoTheTopRow () {
 		PPManage pp = Play (3);
 		pp.m_imgSwap [0].sprite = pp.m_imgPP [2];
+		pp.m_imgSwap [1].sprite = pp.m_imgPP [1];
 		Run ("click Fire", "top -110", "wait 0.5");
 		Assert.Contains ("-120,296 pp3", Board ());
-		Run ("wait 0.5");
-		pp.m_imgSwap [1].sprite = pp.m_imgPP [0];
-		Run ("click Fire", "top -100", "wait 1");
-		Assert.DoesNotContain (Board (), s => s.StartsWith ("-168,296") || s.StartsWith ("-72,296"));
+		Run ("click Fire", "top 110", "wait 1");
+		Assert.DoesNotContain (Board (), s => s.StartsWith ("72,296") || s.StartsWith ("120,296") || s.StartsWith ("168,296"));
 	}
 
 	[Fact]

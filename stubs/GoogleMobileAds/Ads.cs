@@ -15,7 +15,6 @@ public class AdRequest {
 }
 
 public class AdFailedToLoadEventArgs : EventArgs {
-	public string Message;
 }
 
 public class BannerView {
