@@ -99,9 +99,7 @@ public static class Program {
 			Show ();
 			break;
 		}
-		if (w [0] != "wait") {
-			Step ();
-		}
+		Step ();
 		foreach (GameObject go in Host.Active ()) {
 			Collider2D c = go.GetComponent<Collider2D> ();
 			if (c && c.enabled && go.GetComponent<Rigidbody2D> () && !g_flying.Contains (c)) {
@@ -116,9 +114,10 @@ public static class Program {
 		float best = float.MaxValue;
 		foreach (GameObject go in Host.Active ()) {
 			float d = Math.Abs (go.transform.localPosition.x - x) + Math.Abs (go.transform.localPosition.y - y);
-			if (go.GetComponent<PPAttribute_s> () && d < best) {
+			Collider2D c = go.GetComponent<Collider2D> ();
+			if (go.GetComponent<PPAttribute_s> () && c.enabled && d < best) {
 				best = d;
-				touched = go.GetComponent<Collider2D> ();
+				touched = c;
 			}
 		}
 		return touched;

@@ -23,6 +23,7 @@ public class GameTests {
 		}
 		global_admob.UnInitAd ();
 		PlayerPrefs.DeleteAll ();
+		UnityEngine.Random.InitState (1);
 		foreach (var p in prefs) {
 			PlayerPrefs.SetInt (p.key, p.value);
 		}
