@@ -238,7 +238,7 @@ public class PPManage : MonoBehaviour {
 	//设置随机障碍物的坐标
 	public void AddPPFromV(int idx, Vector2 v2, GameObject img){
 		//存储可能放障碍物的坐标
-		SortedList<float, tagAddPPPos> listPos = new SortedList<float, tagAddPPPos> ();
+		SortedList<float, tagAddPPPos> listPos = new SortedList<float, tagAddPPPos> (Comparer<float>.Create ((a, b) => a < b ? -1 : 1));
 		// Remainder 0, 1, 10 and 11 are the cells at the left and right edges of the two row
 		// types, where some of the six neighbours lie off the board and are not offered.
 		int nYu = idx % m_nYuShu;

@@ -69,8 +69,9 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void AdsAtStartTakeUnitIdsFromTheConfigurationElseTheFallbackIds () {
+	public void AdsTakeUnitIdsFromTheConfigurationElseTheFallbackIds () {
 		Start (null);
+		Run ("click Start", "click 1", "click Clear", "wait 1");
 		Assert.Matches ("ad: banner ca-app-pub-0000000000000000/(1111111111|2222222222) at Top\n", m_out.ToString ());
 		Assert.Contains ("ad: interstitial ca-app-pub-0000000000000000/3333333333\n", m_out.ToString ());
 		// A list missing from the configuration, or no configuration at all, replaces both ids.
@@ -79,6 +80,7 @@ public class GameTests {
 		File.WriteAllText (Path.Combine (dir, "game_ad_id/admob1"), "[HFID]\n1=banner-only\n");
 		foreach (string root in new[] { dir, Path.Combine (dir, "none") }) {
 			Start (root);
+			Run ("click Start", "click 1", "click Clear", "wait 1");
 			Assert.Contains ("ad: banner YOUR_BANNER_AD_UNIT_ID at Top\n", m_out.ToString ());
 			Assert.Contains ("ad: interstitial YOUR_INTERSTITIAL_AD_UNIT_ID\n", m_out.ToString ());
 		}
@@ -266,6 +268,15 @@ public class GameTests {
 		Assert.Equal (Enumerable.Repeat ("pp1", 19), Board ().Select (s => s.Split (' ') [1]));
 	}
 
+	// Resting straight below a piece, the bubble is as far from the free cell down-left as down-right.
+	[Fact]
+	public void HitEquallyFarFromTwoFreeCellsTakesOneOfThem () {
+		PPManage pp = Play (0);
+		pp.m_imgSwap [0].sprite = pp.m_imgPP [2];
+		Run ("click Fire", "hit -192 171.3", "wait 0.5", "click Fire", "hit -192 123.3", "wait 0.5");
+		Assert.Contains (Board (), s => s.StartsWith ("-216,130") || s.StartsWith ("-168,130"));
+	}
+
 	[Fact]
 	public void BubbleAtTheLoseLineLoses () {
 		PPManage pp = Play (0);
@@ -291,6 +302,7 @@ public class GameTests {
 	public void ClearWinsWithStarsByRemainingTimeKeepingTheBestAndUnlockingTheNext () {
 		PPManage pp = Play (0);
 		PlayerPrefs.SetInt ("current_level", 1);
+		Assert.DoesNotContain ("ad: interstitial", m_out.ToString ());
 		Run ("wait 2");
 		Assert.Equal (1f - 2f / 480f, pp.m_sliderJinDu.value, 3);
 		pp.m_sliderJinDu.value = 0.6f;
@@ -301,7 +313,7 @@ public class GameTests {
 		Assert.True (pp.m_gmWin.activeSelf);
 		Assert.Equal ("star2", pp.m_gmWin.GetComponent<WinShowStar> ().m_img.sprite.name);
 		Assert.True (Btn ("Next").gameObject.activeSelf);
-		// The interstitial shown at start loads again at this win and shows at the next.
+		// The interstitial loaded at start shows at this win, loads again at the next and shows at the third.
 		Assert.Single (Regex.Matches (m_out.ToString (), "ad: interstitial"));
 		Run ("click Replay");
 		pp = UnityEngine.Object.FindObjectOfType<PPManage> ();
@@ -309,6 +321,8 @@ public class GameTests {
 		Run ("click Clear", "wait 1");
 		Assert.Equal (2, PlayerPrefs.GetInt ("1", 0));
 		Assert.Equal ("star2", pp.m_gmWin.GetComponent<WinShowStar> ().m_img.sprite.name);
+		Assert.Single (Regex.Matches (m_out.ToString (), "ad: interstitial"));
+		Run ("click Replay", "click Clear", "wait 1");
 		Assert.Equal (2, Regex.Matches (m_out.ToString (), "ad: interstitial").Count);
 		// The last level hides Next.
 		pp = Play (91);

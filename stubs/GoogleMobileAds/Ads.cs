@@ -29,19 +29,19 @@ public class BannerView {
 	public void Destroy () { }
 }
 
-// Loaded from LoadAd until it is shown.
+// Ready from the frame after LoadAd until it is shown; Show before that shows nothing.
 public class InterstitialAd {
 	string m_id;
-	bool m_loaded;
+	int m_readyFrame;
 	public InterstitialAd (string adUnitId) { m_id = adUnitId; }
-	public void LoadAd (AdRequest request) { m_loaded = true; }
-	public bool IsLoaded () { return m_loaded; }
+	public void LoadAd (AdRequest request) { m_readyFrame = UnityEngine.Time.frameCount + 1; }
+	public bool IsLoaded () { return m_readyFrame > 0 && UnityEngine.Time.frameCount >= m_readyFrame; }
 	public void Show () {
-		if (m_loaded) {
+		if (IsLoaded ()) {
 			Console.WriteLine ("ad: interstitial " + m_id);
-			m_loaded = false;
+			m_readyFrame = 0;
 		}
 	}
-	public void Destroy () { m_loaded = false; }
+	public void Destroy () { m_readyFrame = 0; }
 }
 }
