@@ -77,7 +77,7 @@ public class LevelManage : MonoBehaviour {
             }
             go.gameObject.SetActive(true);
         }
-        m_iPageOld = g_iCurLevel / 16;
+        m_iPageOld = (g_iCurLevel - 1) / 16;
         float fWidth = rt.width / 6;
         // Page p is centred when the panel sits at width/2 - pageWidth/2 - p * pageWidth.
         m_panel.transform.localPosition = new Vector3(rt.width / 2 - fWidth / 2 - m_iPageOld * fWidth, m_panel.transform.localPosition.y, m_panel.transform.localPosition.z);

@@ -644,12 +644,12 @@ public class PPManage : MonoBehaviour {
 			//左边的3宫19点
 			if (array.IndexOf (idx - 1) == -1 && m_mapPPs.ContainsKey (idx - 1)) {
 				int m = m_mapPPs [idx - 1].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
-				// Same row means same idx / 19 band and same half: remainder up to 10 is the
-				// 10-cell row, above 10 the 9-cell row.
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
+				// Same row means same (idx - 1) / 19 band and same half: (idx - 1) % 19 + 1 up to
+				// 10 is the 10-cell row, above 10 the 9-cell row.
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -661,10 +661,10 @@ public class PPManage : MonoBehaviour {
 			//左下角的3宫20点
 			if (array.IndexOf (idx - 10) == -1 && m_mapPPs.ContainsKey (idx - 10)) {
 				int m = m_mapPPs [idx - 10].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -676,10 +676,10 @@ public class PPManage : MonoBehaviour {
 			//右下角的2宫21点
 			if (array.IndexOf (idx - 9) == -1 && m_mapPPs.ContainsKey (idx - 9)) {
 				int m = m_mapPPs [idx - 9].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -691,10 +691,10 @@ public class PPManage : MonoBehaviour {
 			//右上角的2宫22点
 			if (array.IndexOf (idx + 10) == -1 && m_mapPPs.ContainsKey (idx + 10)) {
 				int m = m_mapPPs [idx + 10].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -706,10 +706,10 @@ public class PPManage : MonoBehaviour {
 			//左上角的4宫18点
 			if (array.IndexOf (idx + 9) == -1 && m_mapPPs.ContainsKey (idx + 9)) {
 				int m = m_mapPPs [idx + 9].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -722,10 +722,10 @@ public class PPManage : MonoBehaviour {
 			//右上角的2宫13点
 			if (array.IndexOf (idx - 9) == -1 && m_mapPPs.ContainsKey (idx - 9)) {
 				int m = m_mapPPs [idx - 9].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -737,10 +737,10 @@ public class PPManage : MonoBehaviour {
 			//右边的2宫14点
 			if (array.IndexOf (idx + 1) == -1 && m_mapPPs.ContainsKey (idx + 1)) {
 				int m = m_mapPPs [idx + 1].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -752,10 +752,10 @@ public class PPManage : MonoBehaviour {
 			//右下角的2宫15点
 			if (array.IndexOf (idx + 10) == -1 && m_mapPPs.ContainsKey (idx + 10)) {
 				int m = m_mapPPs [idx + 10].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -768,10 +768,10 @@ public class PPManage : MonoBehaviour {
 			//左边的3宫10点
 			if (array.IndexOf (idx - 1) == -1 && m_mapPPs.ContainsKey (idx - 1)) {
 				int m = m_mapPPs [idx - 1].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -783,10 +783,10 @@ public class PPManage : MonoBehaviour {
 			//左下角的3宫11点
 			if (array.IndexOf (idx - 10) == -1 && m_mapPPs.ContainsKey (idx - 10)) {
 				int m = m_mapPPs [idx - 10].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -798,10 +798,10 @@ public class PPManage : MonoBehaviour {
 			//左上角的3宫12点
 			if (array.IndexOf (idx + 9) == -1 && m_mapPPs.ContainsKey (idx + 9)) {
 				int m = m_mapPPs [idx + 9].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -815,10 +815,10 @@ public class PPManage : MonoBehaviour {
 			//左下角的3宫11点
 			if (array.IndexOf (idx - 10) == -1 && m_mapPPs.ContainsKey (idx - 10)) {
 				int m = m_mapPPs [idx - 10].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -830,10 +830,10 @@ public class PPManage : MonoBehaviour {
 			//左上角的3宫12点
 			if (array.IndexOf (idx - 9) == -1 && m_mapPPs.ContainsKey (idx - 9)) {
 				int m = m_mapPPs [idx - 9].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -845,10 +845,10 @@ public class PPManage : MonoBehaviour {
 			//右上角的2宫13点
 			if (array.IndexOf (idx + 1) == -1 && m_mapPPs.ContainsKey (idx + 1)) {
 				int m = m_mapPPs [idx + 1].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -860,10 +860,10 @@ public class PPManage : MonoBehaviour {
 			//右边的2宫14点
 			if (array.IndexOf (idx + 10) == -1 && m_mapPPs.ContainsKey (idx + 10)) {
 				int m = m_mapPPs [idx + 10].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -875,10 +875,10 @@ public class PPManage : MonoBehaviour {
 			//右下角的2宫15点
 			if (array.IndexOf (idx + 9) == -1 && m_mapPPs.ContainsKey (idx + 9)) {
 				int m = m_mapPPs [idx + 9].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -891,10 +891,10 @@ public class PPManage : MonoBehaviour {
 			//左边的3宫19点
 			if (array.IndexOf (idx - 1) == -1 && m_mapPPs.ContainsKey (idx - 1)) {
 				int m = m_mapPPs [idx - 1].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -906,10 +906,10 @@ public class PPManage : MonoBehaviour {
 			//左下角的3宫20点
 			if (array.IndexOf (idx - 10) == -1 && m_mapPPs.ContainsKey (idx - 10)) {
 				int m = m_mapPPs [idx - 10].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -921,10 +921,10 @@ public class PPManage : MonoBehaviour {
 			//右下角的2宫21点
 			if (array.IndexOf (idx - 9) == -1 && m_mapPPs.ContainsKey (idx - 9)) {
 				int m = m_mapPPs [idx - 9].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -936,10 +936,10 @@ public class PPManage : MonoBehaviour {
 			//右上角的2宫13点
 			if (array.IndexOf (idx + 1) == -1 && m_mapPPs.ContainsKey (idx + 1)) {
 				int m = m_mapPPs [idx + 1].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -951,10 +951,10 @@ public class PPManage : MonoBehaviour {
 			//右边的2宫14点
 			if (array.IndexOf (idx + 10) == -1 && m_mapPPs.ContainsKey (idx + 10)) {
 				int m = m_mapPPs [idx + 10].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -966,10 +966,10 @@ public class PPManage : MonoBehaviour {
 			//右下角的2宫15点
 			if (array.IndexOf (idx + 9) == -1 && m_mapPPs.ContainsKey (idx + 9)) {
 				int m = m_mapPPs [idx + 9].GetComponent<PPAttribute_s> ().m_idx;
-				int m1 = m / m_nYuShu;
-				int m2 = iLowIdx / m_nYuShu;
-				int m3 = m % m_nYuShu;
-				int m4 = iLowIdx % m_nYuShu;
+				int m1 = (m - 1) / m_nYuShu;
+				int m2 = (iLowIdx - 1) / m_nYuShu;
+				int m3 = (m - 1) % m_nYuShu + 1;
+				int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 				if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 					return true;
 				}
@@ -1029,10 +1029,10 @@ public class PPManage : MonoBehaviour {
 				}
 				if (m_mapPPs.ContainsKey ((int)array [j] + iOff)) {
 					int m = m_mapPPs [(int)array [j] + iOff].GetComponent<PPAttribute_s> ().m_idx;
-					int m1 = m / m_nYuShu;
-					int m2 = iLowIdx / m_nYuShu;
-					int m3 = m % m_nYuShu;
-					int m4 = iLowIdx % m_nYuShu;
+					int m1 = (m - 1) / m_nYuShu;
+					int m2 = (iLowIdx - 1) / m_nYuShu;
+					int m3 = (m - 1) % m_nYuShu + 1;
+					int m4 = (iLowIdx - 1) % m_nYuShu + 1;
 					if (m == iLowIdx || (m1 == m2 && ((m3 <= 10 && m4 <= 10) || (m3 > 10 && m4 > 10)))) {	//高低点处于一条线上
 						continue;
 					}

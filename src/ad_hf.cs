@@ -49,6 +49,7 @@ public class ad_hf : MonoBehaviour {
 		} else {
 			bRet = false;
 		}
+		www.Dispose ();
 		// If either list is empty, both ids are replaced.
 		if (bRet == false) {
 			global_admob.g_strHFID = "YOUR_BANNER_AD_UNIT_ID";

@@ -135,7 +135,7 @@ public class GameTests {
 			Assert.Equal (i == 2, bl.m_img.gameObject.activeSelf);
 		}
 		Assert.Equal ("star2", btns [2].GetComponent<btnLevels> ().m_img.sprite.name);
-		// Progress 20 is on page 20 / 16 = 1.
+		// Progress 20 is on page (20 - 1) / 16 = 1.
 		Assert.Equal (720f, Named ("Panel") [0].transform.localPosition.x, 3);
 		Host.Click (btns [20].GetComponent<Button> ());
 		Run ("wait 0.1");
@@ -266,6 +266,20 @@ public class GameTests {
 		}
 		Run ("click Fire", "hit -144 171.3", "wait 1");
 		Assert.Equal (Enumerable.Repeat ("pp1", 19), Board ().Select (s => s.Split (' ') [1]));
+		// Cell 19, the last of a nine-cell row, tops this board; popping 28 and 29 leaves 27
+		// hanging from nothing, so it drops.
+		int[,] saved = (int[,])GLevelsIni.g_Leve2.Clone ();
+		for (int c = 0; c < saved.GetLength (1); c++) {
+			GLevelsIni.g_Leve2 [1, c] = c == 18 ? 1 : c == 26 ? 3 : c == 27 || c == 28 ? 2 : 0;
+		}
+		try {
+			pp = Play (1);
+			pp.m_imgSwap [0].sprite = pp.m_imgPP [1];
+			Run ("click Fire", "hit 190 171.3", "wait 1");
+			Assert.Equal (new[] { "192,254 pp1" }, Board ());
+		} finally {
+			GLevelsIni.g_Leve2 = saved;
+		}
 	}
 
 	// Resting straight below a piece, the bubble is as far from the free cell down-left as down-right.
