@@ -116,9 +116,7 @@ public class LevelManage : MonoBehaviour {
             m_iPageOld--;
 
         float fWidth = rt.width / 6;
-        Tweener tw = m_panel.transform.DOLocalMoveX(rt.width / 2 - fWidth / 2 - m_iPageOld * fWidth, 0.5f).SetUpdate(true).SetEase(Ease.OutBack);     
-        tw.OnComplete(()=> {
-        });
+        m_panel.transform.DOLocalMoveX(rt.width / 2 - fWidth / 2 - m_iPageOld * fWidth, 0.5f).SetUpdate(true).SetEase(Ease.OutBack);
     }
 
     public void UserSBarPos()

@@ -10,7 +10,7 @@ public class PPAttribute : MonoBehaviour {
     void Start () {
 
         //随机从当前最小颜色到最大颜色中取值
-        int rd = Random.Range((int)GLevelsIni.g_LevelImg2[GLevelsIni.g_iActiveLevelIdx, 0], (int)GLevelsIni.g_LevelImg2[GLevelsIni.g_iActiveLevelIdx, 1]); 
+        int rd = Random.Range(GLevelsIni.g_LevelImg2[GLevelsIni.g_iActiveLevelIdx, 0], GLevelsIni.g_LevelImg2[GLevelsIni.g_iActiveLevelIdx, 1]); 
         // Random.Range with ints excludes the upper bound, so the second column is never picked.
         // The sprite array is 0-based, hence rd - 1.
         GetComponent<Image>().sprite = m_imgManage.GetComponent<PPManage>().m_imgPP[rd - 1];

@@ -189,14 +189,13 @@ public class PPManage : MonoBehaviour {
 		m_imgSwap [m_idxActive].transform.eulerAngles = new Vector3 (m_imgSwap [m_idxActive].transform.eulerAngles.x,
 			m_imgSwap [m_idxActive].transform.eulerAngles.y,
 			m_fAngle);
-		Transform tra = m_imgSwap [m_idxActive].GetComponent<Transform> ();
 		// Fixed impulse along the launcher's rotated up axis; the flight itself is left to the 2D
 		// physics.
-		m_imgSwap [m_idxActive].GetComponent<Rigidbody2D> ().AddForce (tra.up * 900f);
+		m_imgSwap [m_idxActive].GetComponent<Rigidbody2D> ().AddForce (m_imgSwap [m_idxActive].transform.up * 900f);
 		int idx = (m_idxActive == 1) ? 0 : 1;
 		m_bPlaying [idx] = true;
 		Vector2 v4 = m_imgSwap [idx].transform.localPosition;
-		Sequence seq = m_imgSwap [idx].transform.DOLocalJump (v2, m_fJumpH, 0, 0.5f).OnComplete (() => 
+		m_imgSwap [idx].transform.DOLocalJump (v2, m_fJumpH, 0, 0.5f).OnComplete (() => 
 			{
 				m_bPlaying [idx] = false;
 			}
@@ -222,13 +221,13 @@ public class PPManage : MonoBehaviour {
 		Vector3 v3 = m_imgSwap [0].transform.localPosition;
 		m_imgSwap [0].GetComponent<PPAttribute> ().m_gmTrail.SetActive (true);
 		m_imgSwap [1].GetComponent<PPAttribute> ().m_gmTrail.SetActive (true);
-		Sequence seq = m_imgSwap [0].transform.DOLocalJump (m_imgSwap [1].transform.localPosition, m_fJumpH, 0, 0.5f).OnComplete (() => 
+		m_imgSwap [0].transform.DOLocalJump (m_imgSwap [1].transform.localPosition, m_fJumpH, 0, 0.5f).OnComplete (() => 
 			{
 				m_imgSwap [0].GetComponent<PPAttribute> ().m_gmTrail.SetActive (false);
 				m_bPlaying [0] = false;
 			}
 		);
-		Sequence seq1 = m_imgSwap [1].transform.DOLocalJump (v3, m_fJumpH, 0, 0.5f).OnComplete (() => 
+		m_imgSwap [1].transform.DOLocalJump (v3, m_fJumpH, 0, 0.5f).OnComplete (() => 
 			{
 				m_imgSwap [1].GetComponent<PPAttribute> ().m_gmTrail.SetActive (false);
 				m_bPlaying [1] = false;
@@ -478,35 +477,35 @@ public class PPManage : MonoBehaviour {
 		if (nYu == 0) {	//左列
 			//左边的3宫19点
 			if (array.IndexOf (idxC - 1) == -1 && m_mapPPs.ContainsKey (idxC - 1)) {
-				if (((Image)m_mapPPs [idxC - 1].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC - 1].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC - 1);
 					CheckPPDestroy (m_mapPPs [idxC - 1], ref array, ref strName);
 				}
 			}
 			//左下角的3宫20点
 			if (array.IndexOf (idxC - 10) == -1 && m_mapPPs.ContainsKey (idxC - 10)) {
-				if (((Image)m_mapPPs [idxC - 10].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC - 10].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC - 10);
 					CheckPPDestroy (m_mapPPs [idxC - 10], ref array, ref strName);
 				}
 			}
 			//右下角的2宫21点
 			if (array.IndexOf (idxC - 9) == -1 && m_mapPPs.ContainsKey (idxC - 9)) {
-				if (((Image)m_mapPPs [idxC - 9].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC - 9].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC - 9);
 					CheckPPDestroy (m_mapPPs [idxC - 9], ref array, ref strName);
 				}
 			}
 			//右上角的2宫22点
 			if (array.IndexOf (idxC + 10) == -1 && m_mapPPs.ContainsKey (idxC + 10)) {
-				if (((Image)m_mapPPs [idxC + 10].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC + 10].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC + 10);
 					CheckPPDestroy (m_mapPPs [idxC + 10], ref array, ref strName);
 				}
 			}
 			//左上角的4宫18点
 			if (array.IndexOf (idxC + 9) == -1 && m_mapPPs.ContainsKey (idxC + 9)) {
-				if (((Image)m_mapPPs [idxC + 9].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC + 9].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC + 9);
 					CheckPPDestroy (m_mapPPs [idxC + 9], ref array, ref strName);
 				}
@@ -515,21 +514,21 @@ public class PPManage : MonoBehaviour {
 		} else if (nYu == 1) {	//左二列
 			//右上角的2宫13点
 			if (array.IndexOf (idxC - 9) == -1 && m_mapPPs.ContainsKey (idxC - 9)) {
-				if (((Image)m_mapPPs [idxC - 9].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC - 9].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC - 9);
 					CheckPPDestroy (m_mapPPs [idxC - 9], ref array, ref strName);
 				}
 			}
 			//右边的2宫14点
 			if (array.IndexOf (idxC + 1) == -1 && m_mapPPs.ContainsKey (idxC + 1)) {
-				if (((Image)m_mapPPs [idxC + 1].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC + 1].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC + 1);
 					CheckPPDestroy (m_mapPPs [idxC + 1], ref array, ref strName);
 				}
 			}
 			//右下角的2宫15点
 			if (array.IndexOf (idxC + 10) == -1 && m_mapPPs.ContainsKey (idxC + 10)) {
-				if (((Image)m_mapPPs [idxC + 10].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC + 10].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC + 10);
 					CheckPPDestroy (m_mapPPs [idxC + 10], ref array, ref strName);
 				}
@@ -537,21 +536,21 @@ public class PPManage : MonoBehaviour {
 		} else if (nYu == 10) {	//靠右第二列
 			//左边的3宫10点
 			if (array.IndexOf (idxC - 1) == -1 && m_mapPPs.ContainsKey (idxC - 1)) {
-				if (((Image)m_mapPPs [idxC - 1].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC - 1].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC - 1);
 					CheckPPDestroy (m_mapPPs [idxC - 1], ref array, ref strName);
 				}
 			}
 			//左下角的3宫11点
 			if (array.IndexOf (idxC - 10) == -1 && m_mapPPs.ContainsKey (idxC - 10)) {
-				if (((Image)m_mapPPs [idxC - 10].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC - 10].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC - 10);
 					CheckPPDestroy (m_mapPPs [idxC - 10], ref array, ref strName);
 				}
 			}
 			//左上角的3宫12点
 			if (array.IndexOf (idxC + 9) == -1 && m_mapPPs.ContainsKey (idxC + 9)) {
-				if (((Image)m_mapPPs [idxC + 9].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC + 9].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC + 9);
 					CheckPPDestroy (m_mapPPs [idxC + 9], ref array, ref strName);
 				}
@@ -559,35 +558,35 @@ public class PPManage : MonoBehaviour {
 		} else if (nYu == 11) {	//靠右第一列
 			//左下角的3宫11点
 			if (array.IndexOf (idxC - 10) == -1 && m_mapPPs.ContainsKey (idxC - 10)) {
-				if (((Image)m_mapPPs [idxC - 10].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC - 10].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC - 10);
 					CheckPPDestroy (m_mapPPs [idxC - 10], ref array, ref strName);
 				}
 			}
 			//左上角的3宫12点
 			if (array.IndexOf (idxC - 9) == -1 && m_mapPPs.ContainsKey (idxC - 9)) {
-				if (((Image)m_mapPPs [idxC - 9].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC - 9].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC - 9);
 					CheckPPDestroy (m_mapPPs [idxC - 9], ref array, ref strName);
 				}
 			}
 			//右上角的2宫13点
 			if (array.IndexOf (idxC + 1) == -1 && m_mapPPs.ContainsKey (idxC + 1)) {
-				if (((Image)m_mapPPs [idxC + 1].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC + 1].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC + 1);
 					CheckPPDestroy (m_mapPPs [idxC + 1], ref array, ref strName);
 				}
 			}
 			//右边的2宫14点
 			if (array.IndexOf (idxC + 10) == -1 && m_mapPPs.ContainsKey (idxC + 10)) {
-				if (((Image)m_mapPPs [idxC + 10].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC + 10].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC + 10);
 					CheckPPDestroy (m_mapPPs [idxC + 10], ref array, ref strName);
 				}
 			}
 			//右下角的2宫15点
 			if (array.IndexOf (idxC + 9) == -1 && m_mapPPs.ContainsKey (idxC + 9)) {
-				if (((Image)m_mapPPs [idxC + 9].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC + 9].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC + 9);
 					CheckPPDestroy (m_mapPPs [idxC + 9], ref array, ref strName);
 				}
@@ -595,42 +594,42 @@ public class PPManage : MonoBehaviour {
 		} else {	//其他
 			//左边的3宫19点
 			if (array.IndexOf (idxC - 1) == -1 && m_mapPPs.ContainsKey (idxC - 1)) {
-				if (((Image)m_mapPPs [idxC - 1].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC - 1].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC - 1);
 					CheckPPDestroy (m_mapPPs [idxC - 1], ref array, ref strName);
 				}
 			}
 			//左下角的3宫20点
 			if (array.IndexOf (idxC - 10) == -1 && m_mapPPs.ContainsKey (idxC - 10)) {
-				if (((Image)m_mapPPs [idxC - 10].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC - 10].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC - 10);
 					CheckPPDestroy (m_mapPPs [idxC - 10], ref array, ref strName);
 				}
 			}
 			//右下角的2宫21点
 			if (array.IndexOf (idxC - 9) == -1 && m_mapPPs.ContainsKey (idxC - 9)) {
-				if (((Image)m_mapPPs [idxC - 9].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC - 9].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC - 9);
 					CheckPPDestroy (m_mapPPs [idxC - 9], ref array, ref strName);
 				}
 			}
 			//右上角的2宫22点
 			if (array.IndexOf (idxC + 1) == -1 && m_mapPPs.ContainsKey (idxC + 1)) {
-				if (((Image)m_mapPPs [idxC + 1].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC + 1].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC + 1);
 					CheckPPDestroy (m_mapPPs [idxC + 1], ref array, ref strName);
 				}
 			}
 			//左上角的4宫18点
 			if (array.IndexOf (idxC + 10) == -1 && m_mapPPs.ContainsKey (idxC + 10)) {
-				if (((Image)m_mapPPs [idxC + 10].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC + 10].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC + 10);
 					CheckPPDestroy (m_mapPPs [idxC + 10], ref array, ref strName);
 				}
 			}
 			//右上角的2宫22点
 			if (array.IndexOf (idxC + 9) == -1 && m_mapPPs.ContainsKey (idxC + 9)) {
-				if (((Image)m_mapPPs [idxC + 9].GetComponent<Image> ()).sprite.name == strName) {
+				if (m_mapPPs [idxC + 9].GetComponent<Image> ().sprite.name == strName) {
 					array.Add (idxC + 9);
 					CheckPPDestroy (m_mapPPs [idxC + 9], ref array, ref strName);
 				}

@@ -10,7 +10,7 @@ public class SoundInit : MonoBehaviour {
 		// none exists, so only one music source plays.
 		m_audioManage = GameObject.FindGameObjectWithTag ("AudioManage");
 		if (m_audioManage == null) {
-			m_audioManage = (GameObject)Instantiate (m_audio);
+			m_audioManage = Instantiate (m_audio);
 		}
 	}
 
