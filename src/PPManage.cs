@@ -24,7 +24,7 @@ public class PPManage : MonoBehaviour {
 	private float m_fJumpH;
 	private float m_fAngle;
 	private float m_fBianSize;
-	private float m_fsToxSize;
+	private float m_fRowHeight;
 	private bool[] m_bPlaying = new bool[2];
 	private Dictionary<int, GameObject> m_mapPPs = new Dictionary<int, GameObject>();
 	/// <summary>
@@ -51,7 +51,7 @@ public class PPManage : MonoBehaviour {
 		Vector2 v4 = new Vector2 (vPos.x + trf.width / 2f, vPos.y);
 		// Vertical row pitch of the hex grid: half a cell width divided by tan 30°, so a 60-wide
 		// cell gives 30 / 0.577 ≈ 52.
-		m_fsToxSize = m_fBianSize / 2f / Mathf.Tan (30f * Mathf.PI / 180f);
+		m_fRowHeight = m_fBianSize / 2f / Mathf.Tan (30f * Mathf.PI / 180f);
 		//初始化产生
 		int idx = GLevelsIni.g_iActiveLevelIdx;
 		int index = 0;
@@ -86,7 +86,7 @@ public class PPManage : MonoBehaviour {
 				index++;
 			}
 
-			vPos.y -= m_fsToxSize;
+			vPos.y -= m_fRowHeight;
 		}
 		GameObject gmSoundManage = GameObject.FindGameObjectWithTag ("AudioManage");
 		if (gmSoundManage) {
@@ -243,7 +243,7 @@ public class PPManage : MonoBehaviour {
 		int nYu = idx % m_nYuShu;
 		if (nYu == 0) {	//左列
 			//获取左上角的4宫18点
-			Vector2 vPos = new Vector2 (v2.x - m_fBianSize/2f, v2.y - m_fsToxSize);
+			Vector2 vPos = new Vector2 (v2.x - m_fBianSize/2f, v2.y - m_fRowHeight);
 			if (!m_mapPPs.ContainsKey (idx + 9)) {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos,idx + 9));
 			}
@@ -253,24 +253,24 @@ public class PPManage : MonoBehaviour {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx - 1));
 			}
 			//左下角的3宫20点
-			vPos = new Vector2 (v2.x - m_fBianSize/2f, v2.y + m_fsToxSize);
+			vPos = new Vector2 (v2.x - m_fBianSize/2f, v2.y + m_fRowHeight);
 			if (!m_mapPPs.ContainsKey (idx - 10)) {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx - 10));
 			}
 			//右下角的2宫21点
-			vPos = new Vector2 (v2.x + m_fBianSize/2f, v2.y + m_fsToxSize);
+			vPos = new Vector2 (v2.x + m_fBianSize/2f, v2.y + m_fRowHeight);
 			if (!m_mapPPs.ContainsKey (idx - 9)) {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx - 9));
 			}
 			//右上角的2宫22点
-			vPos = new Vector2 (v2.x + m_fBianSize/2f, v2.y - m_fsToxSize);
+			vPos = new Vector2 (v2.x + m_fBianSize/2f, v2.y - m_fRowHeight);
 			if (!m_mapPPs.ContainsKey (idx + 10)) {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx + 10));
 			}
 
 		} else if (nYu == 1) {	//左二列
 			//右上角的2宫13点
-			Vector2 vPos = new Vector2 (v2.x + m_fBianSize/2f, v2.y + m_fsToxSize);
+			Vector2 vPos = new Vector2 (v2.x + m_fBianSize/2f, v2.y + m_fRowHeight);
 			if (!m_mapPPs.ContainsKey (idx - 9)) {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx - 9));
 			}
@@ -280,7 +280,7 @@ public class PPManage : MonoBehaviour {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx + 1));
 			}
 			//右下角的2宫15点
-			vPos = new Vector2 (v2.x + m_fBianSize/2f, v2.y - m_fsToxSize);
+			vPos = new Vector2 (v2.x + m_fBianSize/2f, v2.y - m_fRowHeight);
 			if (!m_mapPPs.ContainsKey (idx + 10)) {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx + 10));
 			}
@@ -291,28 +291,28 @@ public class PPManage : MonoBehaviour {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx - 1));
 			}
 			//左下角的3宫11点
-			vPos = new Vector2 (v2.x - m_fBianSize/2f, v2.y - m_fsToxSize);
+			vPos = new Vector2 (v2.x - m_fBianSize/2f, v2.y - m_fRowHeight);
 			if (!m_mapPPs.ContainsKey (idx + 9)) {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx + 9));
 			}
 			//左上角的3宫12点
-			vPos = new Vector2 (v2.x - m_fBianSize/2f, v2.y + m_fsToxSize);
+			vPos = new Vector2 (v2.x - m_fBianSize/2f, v2.y + m_fRowHeight);
 			if (!m_mapPPs.ContainsKey (idx - 10)) {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx - 10));
 			}
 		} else if (nYu == 11) {
 			//左下角的3宫11点
-			Vector2 vPos = new Vector2 (v2.x - m_fBianSize/2f, v2.y - m_fsToxSize);
+			Vector2 vPos = new Vector2 (v2.x - m_fBianSize/2f, v2.y - m_fRowHeight);
 			if (!m_mapPPs.ContainsKey (idx + 9)) {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx + 9));
 			}
 			//左上角的3宫12点
-			vPos = new Vector2 (v2.x - m_fBianSize/2f, v2.y + m_fsToxSize);
+			vPos = new Vector2 (v2.x - m_fBianSize/2f, v2.y + m_fRowHeight);
 			if (!m_mapPPs.ContainsKey (idx - 10)) {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx - 10));
 			}
 			//右上角的2宫13点
-			vPos = new Vector2 (v2.x + m_fBianSize/2f, v2.y + m_fsToxSize);
+			vPos = new Vector2 (v2.x + m_fBianSize/2f, v2.y + m_fRowHeight);
 			if (!m_mapPPs.ContainsKey (idx - 9)) {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx - 9));
 			}
@@ -322,7 +322,7 @@ public class PPManage : MonoBehaviour {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx + 1));
 			}
 			//右下角的2宫15点
-			vPos = new Vector2 (v2.x + m_fBianSize/2f, v2.y - m_fsToxSize);
+			vPos = new Vector2 (v2.x + m_fBianSize/2f, v2.y - m_fRowHeight);
 			if (!m_mapPPs.ContainsKey (idx + 10)) {
 				listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx + 10));
 			}
@@ -333,7 +333,7 @@ public class PPManage : MonoBehaviour {
 				if (!m_mapPPs.ContainsKey (idx - 1)) {
 					listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx - 1));
 				}
-				vPos = new Vector2 (v2.x - m_fBianSize / 2f, v2.y - m_fsToxSize);
+				vPos = new Vector2 (v2.x - m_fBianSize / 2f, v2.y - m_fRowHeight);
 				if (!m_mapPPs.ContainsKey (idx + 9)) {
 					listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx + 9));
 				}
@@ -342,12 +342,12 @@ public class PPManage : MonoBehaviour {
 				if (!m_mapPPs.ContainsKey (idx - 1)) {
 					listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx - 1));
 				}
-				vPos = new Vector2 (v2.x - m_fBianSize / 2f, v2.y + m_fsToxSize);
+				vPos = new Vector2 (v2.x - m_fBianSize / 2f, v2.y + m_fRowHeight);
 				if (!m_mapPPs.ContainsKey (idx - 10)) {
 					listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx - 10));
 				}
 			}else if(img.transform.localPosition.x >= v2.x && img.transform.localPosition.y >= v2.y) {	//右下
-				Vector2 vPos = new Vector2 (v2.x + m_fBianSize / 2f, v2.y + m_fsToxSize);
+				Vector2 vPos = new Vector2 (v2.x + m_fBianSize / 2f, v2.y + m_fRowHeight);
 				if (!m_mapPPs.ContainsKey (idx - 9)) {
 					listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx - 9));
 				}
@@ -360,7 +360,7 @@ public class PPManage : MonoBehaviour {
 				if (!m_mapPPs.ContainsKey (idx + 1)) {
 					listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx + 1));
 				}
-				vPos = new Vector2 (v2.x + m_fBianSize / 2f, v2.y - m_fsToxSize);
+				vPos = new Vector2 (v2.x + m_fBianSize / 2f, v2.y - m_fRowHeight);
 				if (!m_mapPPs.ContainsKey (idx + 10)) {
 					listPos.Add (Mathf.Abs(img.transform.localPosition.x - vPos.x) + Mathf.Abs(img.transform.localPosition.y - vPos.y), new tagAddPPPos (vPos, idx + 10));
 				}
@@ -1093,13 +1093,13 @@ public class PPManage : MonoBehaviour {
 		// Column from the x offset from the left edge, floored; the two candidate centres either
 		// side are then compared and the nearer one wins.
 		int idxCeshu = (int)((width / 2f + gm.transform.localPosition.x) / m_fBianSize);
-		float fPosBig = idxCeshu * m_fBianSize - width/2f - m_fBianSize/2f;
-		float fPosSmall = (idxCeshu + 1) * m_fBianSize - width/2f - m_fBianSize/2f;
+		float fPosLeft = idxCeshu * m_fBianSize - width/2f - m_fBianSize/2f;
+		float fPosRight = (idxCeshu + 1) * m_fBianSize - width/2f - m_fBianSize/2f;
 		Vector2 v2 = new Vector2 ();
-		if (Mathf.Abs (gm.transform.localPosition.x - fPosBig) < Mathf.Abs (gm.transform.localPosition.x - fPosSmall)) {
-			v2.x = fPosBig;
+		if (Mathf.Abs (gm.transform.localPosition.x - fPosLeft) < Mathf.Abs (gm.transform.localPosition.x - fPosRight)) {
+			v2.x = fPosLeft;
 		} else {
-			v2.x = fPosSmall;
+			v2.x = fPosRight;
 			idxCeshu = idxCeshu + 1;
 		}
 		// This index is the first-row column number and also the map key used below.
